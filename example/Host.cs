@@ -1,6 +1,7 @@
 // The host's part, which Unity plays for the real game: builds scene 0 in code, runs the frames,
 // takes typed commands from standard input and prints the screen after each.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -202,12 +203,12 @@ public static class Host
         return Documents().SelectMany(root => Shown(root)).OfType<T>().FirstOrDefault(e => e.name == name);
     }
 
-    static System.Collections.Generic.IEnumerable<VisualElement> Documents()
+    static IEnumerable<VisualElement> Documents()
     {
         return views.Select(view => GameObject.Find(view).GetComponent<UIDocument>().rootVisualElement);
     }
 
-    static System.Collections.Generic.IEnumerable<VisualElement> Shown(VisualElement element)
+    static IEnumerable<VisualElement> Shown(VisualElement element)
     {
         return element.visible ? element.children.SelectMany(Shown).Prepend(element) : Enumerable.Empty<VisualElement>();
     }
