@@ -171,8 +171,8 @@ public class GameManager : MonoBehaviour
         }
 
         // Upgrade cost scales with difficulty. At difficulty 2, every 200 * 2 = 400 upgrade points
-        // add 0.2 speed and 1 fire rate, then the count resets to 0.
-        if (upgradePoints >=  200 * difficulty)
+        // add 0.2 speed and 1 fire rate, then the count resets to 0. Fire rate stops at 100.
+        if (upgradePoints >=  200 * difficulty && gun.fireRate < 100)
         {
             player.movementSpeed += 0.2f;
             gun.fireRate += 1;
@@ -374,7 +374,8 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Leaving from the end screen raises difficulty by one for the next run. Leaving from pause
-    /// resets it to 1. Both reload scene 0.
+    /// resets it to 1 and drops the unfinished round's score and flags. Both reload scene 0 with
+    /// time frozen.
     /// </summary>
     public void BacktoMainMenu()
     {
@@ -399,6 +400,14 @@ public class GameManager : MonoBehaviour
             isMainMenuActive = true;
             startMusic = true;
             isPaused = false;
+            isLevelStarted = false;
+            isLevel01Active = false;
+            isLevel02Active = false;
+            isLevel03Active = false;
+            isLevel04Active = false;
+            isLevel05Active = false;
+            score = 0;
+            Time.timeScale = 0;
             SceneManager.LoadSceneAsync(0);
             difficulty=1;
         }

@@ -66,11 +66,16 @@ public class MenuTests : HostTest
     {
         Game.difficulty = 2;
         StartRound(1);
-        Do("key P", "click PauseMainMenuButton", "frames 1");
+        Do("hold L", "frames 5", "release L", "key P", "click PauseMainMenuButton", "frames 1");
         Assert.StartsWith("screen: MainMenu StartGameButton [Start game] SettingsButton [Settings]\n", Host.Screen());
         Assert.Equal(1, Game.difficulty);
         Assert.Equal(0, SceneManager.sceneAsked);
         Assert.Equal("MenuMusic", Music.clip.name);
+        Assert.Equal(0, Time.timeScale);
+
+        // The left round is gone: P does nothing on the new round prompt and the score starts at 0.
+        Assert.StartsWith("screen: StartRoundMenu ", Do("click StartGameButton", "key P"));
+        Assert.Contains("ScoreText [Score: 0]", Do("click StartRoundButton", "frames 1"));
     }
 
     [Fact]
