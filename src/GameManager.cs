@@ -81,43 +81,43 @@ public class GameManager : MonoBehaviour
         gun = GameObject.Find("Gun").GetComponent<Gun>();
 
         #region UI
-        var uiDocument = GameObject.Find("MainMenuUI").GetComponent<UIDocument>();
-        var uiDocument01 = GameObject.Find("SettingsMenuUI").GetComponent<UIDocument>();
-        var uiDocument02 = GameObject.Find("PauseMenuUI").GetComponent<UIDocument>();
-        var uiDocument03 = GameObject.Find("StartRoundUI").GetComponent<UIDocument>();
-        var uiDocument04 = GameObject.Find("InGameUI").GetComponent<UIDocument>();
-        var uiDocument05 = GameObject.Find("EndGameUI").GetComponent<UIDocument>();
+        var mainMenuDocument = GameObject.Find("MainMenuUI").GetComponent<UIDocument>();
+        var settingsMenuDocument = GameObject.Find("SettingsMenuUI").GetComponent<UIDocument>();
+        var pauseMenuDocument = GameObject.Find("PauseMenuUI").GetComponent<UIDocument>();
+        var startRoundDocument = GameObject.Find("StartRoundUI").GetComponent<UIDocument>();
+        var inGameDocument = GameObject.Find("InGameUI").GetComponent<UIDocument>();
+        var endGameDocument = GameObject.Find("EndGameUI").GetComponent<UIDocument>();
 
-        var root = uiDocument.rootVisualElement;
-        var root01 = uiDocument01.rootVisualElement;
-        var root02 = uiDocument02.rootVisualElement;
-        var root03 = uiDocument03.rootVisualElement;
-        var root04 = uiDocument04.rootVisualElement;
-        var root05 = uiDocument05.rootVisualElement;
+        var mainMenuRoot = mainMenuDocument.rootVisualElement;
+        var settingsMenuRoot = settingsMenuDocument.rootVisualElement;
+        var pauseMenuRoot = pauseMenuDocument.rootVisualElement;
+        var startRoundRoot = startRoundDocument.rootVisualElement;
+        var inGameRoot = inGameDocument.rootVisualElement;
+        var endGameRoot = endGameDocument.rootVisualElement;
 
-        mainMenu = root.Q<VisualElement>("MainMenu");
-        settingsMenu = root01.Q<VisualElement>("SettingsMenu");
-        pauseMenu = root02.Q<VisualElement>("PauseMenu");
-        startRoundMenu = root03.Q<VisualElement>("StartRoundMenu");
-        gameUI = root04.Q<VisualElement>("GameUI");
-        endGameUI = root05.Q<VisualElement>("EndGameScreen");
+        mainMenu = mainMenuRoot.Q<VisualElement>("MainMenu");
+        settingsMenu = settingsMenuRoot.Q<VisualElement>("SettingsMenu");
+        pauseMenu = pauseMenuRoot.Q<VisualElement>("PauseMenu");
+        startRoundMenu = startRoundRoot.Q<VisualElement>("StartRoundMenu");
+        gameUI = inGameRoot.Q<VisualElement>("GameUI");
+        endGameUI = endGameRoot.Q<VisualElement>("EndGameScreen");
 
-        startButton = root.Q<Button>("StartGameButton");
-        settingsButton = root.Q<Button>("SettingsButton");
-        mainMenuSettingsMenuBackButton = root01.Q<Button>("SettingsMenuBackButton");
-        pauseMenuSettingsButton = root02.Q<Button>("PauseMenuSettingsButton");
-        pauseMainMenuButton = root02.Q<Button>("PauseMainMenuButton");
+        startButton = mainMenuRoot.Q<Button>("StartGameButton");
+        settingsButton = mainMenuRoot.Q<Button>("SettingsButton");
+        mainMenuSettingsMenuBackButton = settingsMenuRoot.Q<Button>("SettingsMenuBackButton");
+        pauseMenuSettingsButton = pauseMenuRoot.Q<Button>("PauseMenuSettingsButton");
+        pauseMainMenuButton = pauseMenuRoot.Q<Button>("PauseMainMenuButton");
 
-        pauseMenuSettingsBackButton = root01.Q<Button>("PauseMenuSettingsBackButton");
-        startRoundButton = root03.Q<Button>("StartRoundButton");
-        mainMenuButton = root05.Q<Button>("MainMenuButton");
+        pauseMenuSettingsBackButton = settingsMenuRoot.Q<Button>("PauseMenuSettingsBackButton");
+        startRoundButton = startRoundRoot.Q<Button>("StartRoundButton");
+        mainMenuButton = endGameRoot.Q<Button>("MainMenuButton");
 
-        scoreText = root04.Q<Label>("ScoreText");
-        totalpointsText = root05.Q<Label>("PointsText");
-        difficultyText = root02.Q<Label>("DifficultyText");
+        scoreText = inGameRoot.Q<Label>("ScoreText");
+        totalpointsText = endGameRoot.Q<Label>("PointsText");
+        difficultyText = pauseMenuRoot.Q<Label>("DifficultyText");
 
-        volume = root01.Q<Slider>("VolumeSlider");
-        mute = root01.Q<Toggle>("ToggleMute");
+        volume = settingsMenuRoot.Q<Slider>("VolumeSlider");
+        mute = settingsMenuRoot.Q<Toggle>("ToggleMute");
 
         startButton.clicked += StartGame;
         settingsButton.clicked += SettingsMenu;
