@@ -9,7 +9,7 @@ public class Bullet : MonoBehaviour
 {
     public Vector3 hitPoint;
     private Rigidbody rigidBody;
-    private Collider enemyCollider;
+    private Collider bulletCollider;
     public float rotateSpeed;
     private float Speed = 30.0f;
 
@@ -17,7 +17,7 @@ public class Bullet : MonoBehaviour
     void Start()
     {
         rigidBody = GetComponent<Rigidbody>();
-        enemyCollider = GetComponent<Collider>();
+        bulletCollider = GetComponent<Collider>();
     }
 
     // Update is called once per frame
@@ -27,9 +27,7 @@ public class Bullet : MonoBehaviour
         // units per second.
         if(gameObject.name == "Bullet(Clone)")
         {
-            {
-                rigidBody.transform.Translate(Vector3.up * Time.deltaTime * Speed);
-            }
+            rigidBody.transform.Translate(Vector3.up * Time.deltaTime * Speed);
         }
 
         if(gameObject.name == "EnemyBullet(Clone)")
